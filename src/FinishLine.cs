@@ -13,10 +13,10 @@ public class FinishLine : MonoBehaviour {
 		// Only a passenger aboard clears the level; otherwise a four-second message asks the
 		// player to fetch one.
 		if (col.CompareTag("Player") || col.CompareTag("veh_body")) {
-			if(logicController.GetComponent < GarredexRCC4WCarManager >().IsPassengerPickedByAuto())
-				logicController.GetComponent<GarredexRCC4WCarManager>().LevelCleared ();
+			if(logicController.GetComponent < GarredexRCC4WResManager >().IsPassengerPickedByAuto())
+				logicController.GetComponent<GarredexRCC4WResManager>().LevelCleared ();
 			else
-				logicController.GetComponent < GarredexRCC4WCarManager >().ShowDispMsg("No Passenger! Pick up the passenger and come.", 4f);
+				logicController.GetComponent < GarredexRCC4WResManager >().ShowDispMsg("No Passenger! Pick up the passenger and come.", 4f);
 		}
 	}
 }

@@ -19,7 +19,7 @@ public class GoodsObj : MonoBehaviour {
 				if(!col.collider.CompareTag ("box")){
 					if (!col.collider.CompareTag ("veh_body")) {
 					if(isCollisionAllowed)
-						logicController.GetComponent<GarredexRCC4WCarManager>().VehicleHit (accident);
+						logicController.GetComponent<GarredexRCC4WResManager>().VehicleHit (accident);
 					}
 				}
 			}

@@ -15,6 +15,6 @@ public class HornButton : MonoBehaviour {
 		if (vfxObj) {
 			VFXManager.instance.PlayHorn();
 		}
-		logicController.GetComponent < GarredexRCC4WCarManager >().PlayAnim("Horn");
+		logicController.GetComponent < GarredexRCC4WResManager >().PlayAnim("Horn");
 		}
 	}
