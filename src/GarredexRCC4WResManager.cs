@@ -80,6 +80,7 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 	private float resetTime;
 
 	public UILabel labelMsg;
+	private int lastMsgId;
 
 	private bool isPassengerPicked;
 
@@ -142,10 +143,8 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 
 		vehid = PlayerPrefs.GetInt("PREFS_CUR_VEHID", 1);
 
-		// The cast to Transform gives null for a GameObject prefab, so playerVeh is only usable
-		// after AssignCam looks up the "Player" tag. Vehicle ids are 1-based, so id 1 picks
-		// Vehicles[0].
-		playerVeh = Instantiate(Vehicles[vehid - 1], initRef.transform.position, initRef.transform.rotation) as Transform;
+		// Vehicle ids are 1-based, so id 1 picks Vehicles[0].
+		playerVeh = (Instantiate(Vehicles[vehid - 1], initRef.transform.position, initRef.transform.rotation) as GameObject).transform;
 
 		//delay and init the cam
 		StartCoroutine(AssignCam());
@@ -441,12 +440,16 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 
 		//update ui
 		levelPts.text = totPoints.ToString() + " pts";
+
+		if(isResetAllowed && !isLevelFailed)
+		{
+			AutoReset();
+		}
 	}
 
 	private IEnumerator AssignCam()
 	{
-		// Waits for the spawned vehicle to be in the scene before looking it up by tag; every use
-		// of playerVeh before this finishes can hit a null.
+		// Waits for the spawned vehicle to be in the scene before looking it up by tag.
 		yield return new WaitForSeconds(1.5f);
 		
 		playerVeh = GameObject.FindGameObjectWithTag("Player").transform;		
@@ -562,8 +565,22 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 		lasResetPos = initRef.transform.position;
 		lasResetRot = initRef.transform.rotation;
 
-		// Reset Init runs spawning again without removing earlier spawned needy objects or zeroing
-		// the counters and points.
+		//start the round afresh: no needy left from the earlier attempt, counters and points zeroed
+		foreach(Needy needy in FindObjectsOfType<Needy>())
+		{
+			Destroy(needy.gameObject);
+		}
+		randSpawnPts.Clear();
+
+		noOfMenWomenRescued = noOfKidsRescued = noOfPregWomenRescued = noOfElderlyRescued = 0;
+		noOfCowsRescued = noOfGoatsRescued = noOfPigsRescued = 0;
+		totPoints = 0;
+		noOfRescuersBoarded = 0;
+
+		isRescueStarted = false;
+		isLevelFailed = false;
+		isResultShown = false;
+
 		StartCoroutine(DelayAndPos());
 		
 		Cam.transform.position = initRef.transform.position + new Vector3(0f, 10f, 10f);
@@ -725,10 +742,9 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 	public void NextLevel()
 	{
 
-		PanelLevelFailed.SetActive(false);
+		PanelLevelCleared.SetActive(false);
 		PanelGame.SetActive(true);
 		ResetLevel();
-		Init();
 	}
 
 	public void VehicleHit(bool accident)
@@ -812,6 +828,8 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 				return;
 			}
 		}
+
+		noOfRescuersBoarded ++;
 
 		//hold the vehicle
 		playerVeh.GetComponent<Rigidbody>().isKinematic = true;
@@ -984,10 +1002,6 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 		// Changes the map item type once the object is aboard.
 		obj.GetComponent<NJGMapItem>().type = 0;
 		
-		// Counted only after the 1.5 second wait, so two boardings inside that window can both
-		// pass the capacity check.
-		noOfRescuersBoarded ++;
-
 		totPoints += 10;
 
 		isRescueStarted = true;
@@ -1062,18 +1076,22 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 
 	public void ShowDispMsg(string msg, float time)
 	{
-		// Each call starts its own timer, so an earlier message's timer can clear a newer message
-		// early.
+		// Each call starts its own timer; it clears the label only while this call's message shows.
 		StartCoroutine(DispMsg(msg, time));
 	}
 
 	private IEnumerator DispMsg(string msg, float time)
 	{
+		int msgId = ++ lastMsgId;
+
 		labelMsg.text = msg;
 
 		yield return new WaitForSeconds(time);
 
-		labelMsg.text = string.Empty;
+		if(msgId == lastMsgId)
+		{
+			labelMsg.text = string.Empty;
+		}
 	}
 
 	public void DropAnimals(int zoneId)
