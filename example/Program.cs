@@ -82,7 +82,10 @@ public static class Program
 			case "sprite":
 				MadLevelManager.MadSprite sprite = LevelScene.Sprite;
 				MadLevelManager.MadSprite.InputDelegate input = a[1] == "enter" ? sprite.onMouseEnter : a[1] == "exit" ? sprite.onMouseExit : a[1] == "down" ? sprite.onMouseDown : a[1] == "tap" ? sprite.onTap : null;
-				input(sprite);
+				if(input == null)
+					Console.WriteLine("the sprite has no " + a[1] + " handler (yet)");
+				else
+					input(sprite);
 				break;
 			case "board":
 				Needy[] left = NeedyLeft();
@@ -155,20 +158,23 @@ public static class Program
 		Console.WriteLine("level: " + Application.loadedLevelName + "; time scale " + Time.timeScale);
 		if(m)
 		{
-			MyVehicleProp prop = Vehicle().GetComponent<MyVehicleProp>();
 			GameObject[] shown = { m.PanelGame, m.PanelLevelCleared, m.PanelLevelFailed, LevelScene.PanelPause, m.PanelControls, m.PanelTips, m.MiniMap };
 			Console.WriteLine("panels shown: " + string.Join(", ", shown.Where(p => p.activeSelf).Select(p => p.name)) + "; minimap zoom " + m.MiniMap.GetComponent<UIMiniMap>().zoom);
 			Console.WriteLine("health bars: " + string.Join(" ", m.healthbars.Select(h => h.activeSelf ? "on" : "off")));
 			Console.WriteLine("labels: " + string.Join(", ", typeof(GarredexRCC4WResManager).GetFields().Where(f => f.FieldType == typeof(UILabel)).Select(f => (UILabel)f.GetValue(m)).Where(l => l.text != string.Empty).Select(l => l.gameObject.name + " \"" + l.text + "\"")));
 			Console.WriteLine("needy left: " + string.Join(", ", NeedyLeft().Select((n, i) => i + " " + Describe(n))));
 			Console.WriteLine("aboard: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Needy>().Where(n => n.transform.parent != null).Select(n => n.transform.parent.gameObject.name + " " + Describe(n))));
+			Console.WriteLine("audio listeners: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<AudioListener>().Select(l => l.enabled ? "on" : "off")));
+			Console.WriteLine("sounds: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Select(s => s.gameObject.name + " " + (s.lastPlayed ? s.lastPlayed.name : "none"))));
+			Console.WriteLine("ads: " + Fields(AdManagerScript.instance) + "; reset-profile sprite scale " + LevelScene.Sprite.transform.localScale);
+		}
+		if(m && Vehicle())
+		{
+			MyVehicleProp prop = Vehicle().GetComponent<MyVehicleProp>();
 			GameObject[] cams = { m.Cam, m.SecondCam, prop.LeftCam, prop.RightCam, prop.PassengerCam };
 			Console.WriteLine("camera: " + string.Join(", ", cams.Where(c => c.activeSelf).Select(c => c.name + (c == m.SecondCam && c.transform.parent != null ? " at " + c.transform.parent.gameObject.name : ""))) + "; following " + (m.Cam.GetComponent<RCCCarCamera>().playerCar ? "the boat" : "nothing"));
 			Console.WriteLine("boat: at " + prop.transform.position + ", colour " + (prop.vehMaterial.mainTexture ? prop.vehMaterial.mainTexture.name : "none") + ", driver " + prop.playerChar.GetComponent<UnityEngine.Animation>().lastPlayed + ", kinematic " + prop.GetComponent<Rigidbody>().isKinematic + ", ready " + RCCCarControllerV2.isReady);
 			Console.WriteLine("car controller: " + Fields(prop.GetComponent<RCCCarControllerV2>()));
-			Console.WriteLine("audio listeners: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<AudioListener>().Select(l => l.enabled ? "on" : "off")));
-			Console.WriteLine("sounds: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Select(s => s.gameObject.name + " " + (s.lastPlayed ? s.lastPlayed.name : "none"))));
-			Console.WriteLine("ads: " + Fields(AdManagerScript.instance));
 		}
 		Console.WriteLine("prefs: " + string.Join(", ", SavedInts.Values.Concat(new[] { "prefs_overall_ppl_pts", "prefs_overall_anim_pts" }).Where(PlayerPrefs.HasKey).Select(k => k + "=" + PlayerPrefs.GetInt(k))
 			.Concat(new[] { GameData.PREFS_VEH_COLOR, GameData.PREFS_VEH_UNLOCKEDSTATUS }.Where(PlayerPrefs.HasKey).Select(k => k + "=" + PlayerPrefs.GetString(k)))));
