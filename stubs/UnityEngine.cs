@@ -110,7 +110,6 @@ namespace UnityEngine
 	{
 		public string tag = "Untagged";
 		internal bool active = true;
-		internal bool inScene;
 		internal List<Component> components = new List<Component>();
 
 		public GameObject(string name)
@@ -146,10 +145,6 @@ namespace UnityEngine
 			T component = new T();
 			component.gameObject = this;
 			components.Add(component);
-			if(inScene && component is MonoBehaviour)
-			{
-				Host.Call((MonoBehaviour)(object)component, "Awake", null);
-			}
 			return component;
 		}
 
@@ -486,7 +481,6 @@ namespace UnityEngine
 
 		static void Collect(GameObject gameObject, List<GameObject> entered)
 		{
-			gameObject.inScene = true;
 			entered.Add(gameObject);
 			foreach(Transform child in gameObject.transform.children)
 			{
