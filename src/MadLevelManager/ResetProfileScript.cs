@@ -25,8 +25,8 @@ public class ResetProfileScript : MonoBehaviour {
     }
 
     void Update() {
-        // GetKey holds true every frame R is down, not just once.
-        if (resetOnRKey && Input.GetKey(KeyCode.R)) {
+        // GetKeyDown is true only in the frame R goes down, so holding R resets once.
+        if (resetOnRKey && Input.GetKeyDown(KeyCode.R)) {
             MadLevelProfile.Reset();
             MadLevel.ReloadCurrent();
         }
