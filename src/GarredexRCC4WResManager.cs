@@ -74,8 +74,8 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 	private Vector3 passengerInitPos;
 	private Quaternion passengerInitRot;
 
-	private Vector3 lasResetPos;
-	private Quaternion lasResetRot;
+	private Vector3 lastResetPos;
+	private Quaternion lastResetRot;
 
 	private float resetTime;
 
@@ -183,8 +183,8 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 
 		resetTime = 0f;
 
-		lasResetPos = initRef.transform.position;
-		lasResetRot = initRef.transform.rotation;
+		lastResetPos = initRef.transform.position;
+		lastResetRot = initRef.transform.rotation;
 
 		// The camera starts 10 units above and 10 units along +Z from the start point, e.g. a
 		// start at (0,0,0) puts it at (0,10,10).
@@ -522,8 +522,8 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 
 		playerVeh.GetComponent<Rigidbody>().isKinematic = true;
 		
-		playerVeh.transform.position = lasResetPos;
-		playerVeh.transform.rotation = lasResetRot;
+		playerVeh.transform.position = lastResetPos;
+		playerVeh.transform.rotation = lastResetRot;
 
 		playerVeh.GetComponent<RCCCarControllerV2>().canControl = true;
 		playerVeh.GetComponent<RCCCarControllerV2>().engineRunning = true;
@@ -562,8 +562,8 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 		healthbars[1].SetActive(true);
 		healthbars[2].SetActive(true);
 
-		lasResetPos = initRef.transform.position;
-		lasResetRot = initRef.transform.rotation;
+		lastResetPos = initRef.transform.position;
+		lastResetRot = initRef.transform.rotation;
 
 		//start the round afresh: no needy left from the earlier attempt, counters and points zeroed
 		foreach(Needy needy in FindObjectsOfType<Needy>())
@@ -1009,8 +1009,8 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 
 	public void SetLastResetPoint(Vector3 pos, Quaternion rot)
 	{
-		lasResetPos = pos;
-		lasResetRot = rot;
+		lastResetPos = pos;
+		lastResetRot = rot;
 	}
 
 	IEnumerator DelayAndAllow()
@@ -1050,8 +1050,8 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 		
 		playerVeh.GetComponent<Rigidbody>().isKinematic = true;
 
-		playerVeh.transform.position = lasResetPos;
-		playerVeh.transform.rotation = lasResetRot;
+		playerVeh.transform.position = lastResetPos;
+		playerVeh.transform.rotation = lastResetRot;
 		
 		yield return new WaitForSeconds(1f);
 		
