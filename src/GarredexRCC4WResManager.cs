@@ -159,7 +159,7 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 
 		if(soundState != 1)
 		{
-			AudioListener[] listener = FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
+			AudioListener[] listener = FindObjectsOfType<AudioListener>();
 
 			foreach(AudioListener lt in listener)
 			{
@@ -168,7 +168,7 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 		}
 		else
 		{
-			AudioListener[] listener = FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
+			AudioListener[] listener = FindObjectsOfType<AudioListener>();
 			
 			foreach(AudioListener lt in listener)
 			{
