@@ -91,18 +91,10 @@ namespace UnityEngine
 			}
 		}
 
-		// The components of that type on the scene's active objects, in an array of that element type.
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			Component[] found = Host.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
-			Object[] result = (Object[])Array.CreateInstance(type, found.Length);
-			Array.Copy(found, result, found.Length);
-			return result;
-		}
-
+		// The components of that type on the scene's active objects.
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			return (T[])FindObjectsOfType(typeof(T));
+			return Host.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
 		}
 	}
 
