@@ -476,7 +476,7 @@ public class GarredexRCC4WResManager : MonoBehaviour {
 			playerVeh.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
 			playerVeh.GetComponent<RCCCarControllerV2>().steeringWheelControl = false;
 		}
-		else if(controlMode == 3)
+		else if(controlMode == GameData.CTRL_TILT)
 		{
 			PanelControls.SetActive(true);
 			
